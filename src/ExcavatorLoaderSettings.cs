@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    public class ExcavatorLoaderSettings : ScriptableObject
+    {
+        public bool areTracksBlockingBucketOpening;
+        public bool isAguilonModeAlwaysActive;
+        public bool usesLevelCylinder;
+    }
+}
