@@ -273,6 +273,7 @@ namespace VehicleDynamics
         float _minDisplacement = 0.01f;
 
         private CollisionChecker[] shovelColliders;
+        private Vector3 collisionDirection;
 
         public void CheckCollisions()
         {

@@ -356,6 +356,8 @@ namespace VehicleDynamics
         private float initialFrontBucketGravityFactor;
 
         private CollisionChecker[] shovelColliders;
+        private Vector3 collisionDirection;
+        private float _speedRate = 1f;
 
         public void CheckCollisions()
         {

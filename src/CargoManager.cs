@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    public class CargoManager : MonoBehaviour
+    {
+        public Transform Anchor { get; set; }
+    }
+}

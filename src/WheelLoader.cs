@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    public class WheelLoader : MonoBehaviour, IWheelLoader
+    {
+        public bool ArmEnabled { get; set; } = true;
+    }
+}
