@@ -59,7 +59,7 @@ namespace VehicleDynamics
             }
             else
             {
-                excavatorControl.boomInput = input * Mathf.Pow(HydraulicCompresionFactor(input), 2f);
+                excavatorControl.boomInput = (IsOn() && enabled && !isBlocked) ? input * Mathf.Pow(HydraulicCompresionFactor(input), 2f) : 0f;
                 AguilonActivatedInBoom = true;
             }
         }
@@ -77,7 +77,7 @@ namespace VehicleDynamics
             }
             else
             {
-                excavatorControl.armInput = input * HydraulicCompresionFactor(input);
+                excavatorControl.armInput = (IsOn() && enabled && !isBlocked) ? input * HydraulicCompresionFactor(input) : 0f;
                 AguilonActivatedInArm = true;
             }
         }
@@ -103,7 +103,7 @@ namespace VehicleDynamics
             }
             else
             {
-                excavatorControl.frontBucketInput = input * HydraulicCompresionFactor(input);
+                excavatorControl.frontBucketInput = (IsOn() && enabled && !isBlocked) ? input * HydraulicCompresionFactor(input) : 0f;
                 AguilonActivatedInBucket = true;
             }
         }

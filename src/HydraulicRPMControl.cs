@@ -85,7 +85,7 @@ namespace VehicleDynamics
             }
             else if (!this.IsIdling)
             {
-                this.VPvehicle.fastIdleRpm = 1900f;
+                OnModeChanged();
             }
         }
 

@@ -32,7 +32,7 @@ namespace VehicleDynamics
 
         void Update()
         {
-            vehicleBase.data.Set(Channel.Input, InputData.Key, IsBlocked ? 0 : (int)KeyStatus);
+            vehicleBase.data.Set(Channel.Input, InputData.Key, IsBlocked && KeyStatus == IgnitionState.Ignite ? (int)IgnitionState.On : (int)KeyStatus);
         }
 
         public void SetVehiclePhysics(VehicleBase vehiclebase)

@@ -69,6 +69,12 @@ namespace VehicleDynamics
             Assert.Equal(-0.21f, arm.GetArmInput(), 4);
             arm.SetBoomInput(1f);
             Assert.Equal(1f, arm.GetBoomInput());
+            arm.Enabled = false;
+            arm.SetBucketInput(1f);
+            Assert.Equal(0f, arm.GetBucketInput());
+            Host.Report(machine, VehicleData.EngineWorking, 0);
+            arm.SetBoomInput(-1f);
+            Assert.Equal(0f, arm.GetBoomInput());
 
             Host.Leave(machine, 0);
             arm.CheckCollisions();

@@ -69,14 +69,15 @@ namespace VehicleDynamics
         }
 
         [Fact]
-        public void FeedbackFollowsTheHydraulics()
+        public void FeedbackFollowsTheHydraulicsAndKeepsTheMode()
         {
+            rpmControl.SetMode(HydraulicRPMControl.Mode.ECO);
             energy.sensorDeliveredEnergy = 50f;
             rpmControl.UpdateHydraulicsRpmFeedback();
             Assert.Equal(1800f, physics.fastIdleRpm);
             energy.sensorDeliveredEnergy = 0f;
             rpmControl.UpdateHydraulicsRpmFeedback();
-            Assert.Equal(1900f, physics.fastIdleRpm);
+            Assert.Equal(1600f, physics.fastIdleRpm);
         }
     }
 }

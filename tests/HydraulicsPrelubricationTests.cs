@@ -43,5 +43,13 @@ namespace VehicleDynamics
             Assert.Equal(0, KeyAfter(6));
             Assert.Equal(1, KeyAfter(1));
         }
+
+        [Fact]
+        public void ABlockDoesNotSwitchTheIgnitionOn()
+        {
+            ignition.KeyStatus = IgnitionState.Off;
+            ignition.SetBlocked(this, true);
+            Assert.Equal(-1, KeyAfter(1));
+        }
     }
 }
