@@ -37,7 +37,7 @@ namespace VehicleDynamics
             dumperControl.input = engine.IsWorking() ? input : 0f;
         }
 
-        public UnityEngine.Quaternion DumpLocalRotation
+        public Quaternion DumpLocalRotation
         {
             get
             {

@@ -195,22 +195,22 @@ namespace VehicleDynamics
 
         public bool IsBoomMoving()
         {
-            return System.Math.Abs(excavatorControl.boomInput) >= 0.05f || AguilonActivatedInBoom;
+            return Math.Abs(excavatorControl.boomInput) >= 0.05f || AguilonActivatedInBoom;
         }
 
         public bool IsArmMoving()
         {
-            return System.Math.Abs(excavatorControl.armInput) >= 0.05f || AguilonActivatedInArm;
+            return Math.Abs(excavatorControl.armInput) >= 0.05f || AguilonActivatedInArm;
         }
 
         public bool IsSwingMoving()
         {
-            return System.Math.Abs(excavatorControl.swingInput) >= 0.05f || AguilonActivatedInSwing;
+            return Math.Abs(excavatorControl.swingInput) >= 0.05f || AguilonActivatedInSwing;
         }
 
         public bool IsBucketMoving()
         {
-            return System.Math.Abs(excavatorControl.frontBucketInput) >= 0.05f || AguilonActivatedInBucket;
+            return Math.Abs(excavatorControl.frontBucketInput) >= 0.05f || AguilonActivatedInBucket;
         }
 
         private bool IsAguilonModeResolve()
@@ -287,7 +287,7 @@ namespace VehicleDynamics
                 }
                 collisionDirection += shovelColliders[i].CollisionDirection;
             }
-            if (collisionsCount > 0f)
+            if (collisionsCount > 0)
             {
                 collisionDirection /= collisionsCount;
             }

@@ -279,27 +279,27 @@ namespace VehicleDynamics
 
         public bool IsBoomMoving()
         {
-            return System.Math.Abs(excavatorControl.boomInput) >= 0.05f || AguilonActivatedInBoom;
+            return Math.Abs(excavatorControl.boomInput) >= 0.05f || AguilonActivatedInBoom;
         }
 
         public bool IsArmMoving()
         {
-            return System.Math.Abs(excavatorControl.armInput) >= 0.05f || AguilonActivatedInArm;
+            return Math.Abs(excavatorControl.armInput) >= 0.05f || AguilonActivatedInArm;
         }
 
         public bool IsSwingMoving()
         {
-            return System.Math.Abs(excavatorControl.swingInput) >= 0.05f || AguilonActivatedInSwing;
+            return Math.Abs(excavatorControl.swingInput) >= 0.05f || AguilonActivatedInSwing;
         }
 
         public bool IsBucketMoving()
         {
-            return System.Math.Abs(excavatorControl.rearBucketInput) >= 0.05f || AguilonActivatedInBucket;
+            return Math.Abs(excavatorControl.rearBucketInput) >= 0.05f || AguilonActivatedInBucket;
         }
 
         public bool IsBucketOpening()
         {
-            return System.Math.Abs(excavatorControl.frontBucketInput) >= 0.05f;
+            return Math.Abs(excavatorControl.frontBucketInput) >= 0.05f;
         }
 
         private bool IsAguilonModeResolve()

@@ -23,11 +23,11 @@ namespace VehicleDynamics
         private VPHydraulicTrackedVehicleController VPvehicle;
         private EnergyProvider energyProvider;
 
-        public void SetMode(HydraulicRPMControl.Mode newMode)
+        public void SetMode(Mode newMode)
         {
             if (Utils.IsEngineWorking(VPvehicle))
             {
-                HydraulicRPMControl.Mode oldMode = currentMode;
+                Mode oldMode = currentMode;
                 currentMode = newMode;
                 if (oldMode != currentMode)
                 {
@@ -79,11 +79,11 @@ namespace VehicleDynamics
             {
                 return;
             }
-            if (this.AreHydraulicsWorking())
+            if (AreHydraulicsWorking())
             {
-                this.VPvehicle.fastIdleRpm = 1800f;
+                VPvehicle.fastIdleRpm = 1800f;
             }
-            else if (!this.IsIdling)
+            else if (!IsIdling)
             {
                 OnModeChanged();
             }
@@ -108,13 +108,13 @@ namespace VehicleDynamics
             {
                 switch (currentMode)
                 {
-                    case HydraulicRPMControl.Mode.ECO:
+                    case Mode.ECO:
                         VPvehicle.fastIdleRpm = 1600f;
                         return;
-                    case HydraulicRPMControl.Mode.POWER:
+                    case Mode.POWER:
                         VPvehicle.fastIdleRpm = 1900f;
                         return;
-                    case HydraulicRPMControl.Mode.HIGH_POWER:
+                    case Mode.HIGH_POWER:
                         VPvehicle.fastIdleRpm = 1950f;
                         return;
                     default:
@@ -131,7 +131,7 @@ namespace VehicleDynamics
 
         public void GetInternalObject()
         {
-            energyProvider = VPvehicle.GetInternalObject(typeof(VehiclePhysics.EnergyProvider)) as VehiclePhysics.EnergyProvider;
+            energyProvider = VPvehicle.GetInternalObject(typeof(EnergyProvider)) as EnergyProvider;
         }
     }
 }
