@@ -8,12 +8,12 @@ namespace VehicleDynamics
     {
         public static Dumper CreateIfDumper(Vehicle vehicle)
         {
-            DumperControl dumpercontrol = vehicle.VehicleBase.GetComponent<DumperControl>();
+            DumperControl dumperControl = vehicle.VehicleBase.GetComponent<DumperControl>();
 
-            if (dumpercontrol != null)
+            if (dumperControl != null)
             {
                 IEngine engine = vehicle.GetInteriorComponent<IEngine>();
-                return new Dumper(dumpercontrol, engine);
+                return new Dumper(dumperControl, engine);
             }
             return null;
         }

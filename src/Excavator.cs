@@ -59,7 +59,7 @@ namespace VehicleDynamics
             }
             else
             {
-                excavatorControl.boomInput = (IsOn() && enabled && !isBlocked) ? input * Mathf.Pow(HydraulicCompresionFactor(input), 2f) : 0f;
+                excavatorControl.boomInput = (IsOn() && enabled && !isBlocked) ? input * Mathf.Pow(HydraulicCompressionFactor(input), 2f) : 0f;
                 AguilonActivatedInBoom = true;
             }
         }
@@ -77,7 +77,7 @@ namespace VehicleDynamics
             }
             else
             {
-                excavatorControl.armInput = (IsOn() && enabled && !isBlocked) ? input * HydraulicCompresionFactor(input) : 0f;
+                excavatorControl.armInput = (IsOn() && enabled && !isBlocked) ? input * HydraulicCompressionFactor(input) : 0f;
                 AguilonActivatedInArm = true;
             }
         }
@@ -103,7 +103,7 @@ namespace VehicleDynamics
             }
             else
             {
-                excavatorControl.frontBucketInput = (IsOn() && enabled && !isBlocked) ? input * HydraulicCompresionFactor(input) : 0f;
+                excavatorControl.frontBucketInput = (IsOn() && enabled && !isBlocked) ? input * HydraulicCompressionFactor(input) : 0f;
                 AguilonActivatedInBucket = true;
             }
         }
@@ -227,13 +227,13 @@ namespace VehicleDynamics
         private ExcavatorLoaderControl excavatorControl;
         private IEngine engine;
         private bool enabled = true;
-        private bool IsColliding;
+        private bool isColliding;
 
         List<object> blockersList;
 
         private void CollisionFriction(bool enable)
         {
-            if (IsColliding != enable)
+            if (isColliding != enable)
             {
                 excavatorControl.swingInputGravity = enable ? 100f : initialSwingGravityFactor;
                 excavatorControl.armInputGravity = enable ? 100f : initialArmGravityFactor;
@@ -243,7 +243,7 @@ namespace VehicleDynamics
                 {
                     hydraulicsCompression = 0.01f;
                 }
-                IsColliding = enable;
+                isColliding = enable;
             }
         }
 
@@ -265,7 +265,7 @@ namespace VehicleDynamics
 
         private float hydraulicsCompression = 1;
         private float _speedRate = 1f;
-        private float HydraulicCompresionFactor(float input)
+        private float HydraulicCompressionFactor(float input)
         {
             return hydraulicsCompression = Mathf.Clamp01(hydraulicsCompression + Math.Abs(input) * Time.deltaTime);
         }

@@ -57,17 +57,17 @@ namespace VehicleDynamics
             if (IsAguilonModeResolve())
             {
                 AguilonActivatedInBoom = false;
-                float collisionPointZ;
+                float localCollisionComponent;
                 if (settings.usesLevelCylinder)
                 {
-                    collisionPointZ = RoundToZero(excavatorControl.boomJoint.transform.InverseTransformDirection(collisionDirection)).y;
+                    localCollisionComponent = RoundToZero(excavatorControl.boomJoint.transform.InverseTransformDirection(collisionDirection)).y;
                 }
                 else
                 {
-                    collisionPointZ = RoundToZero(excavatorControl.boomJoint.transform.InverseTransformDirection(collisionDirection)).y;
+                    localCollisionComponent = RoundToZero(excavatorControl.boomJoint.transform.InverseTransformDirection(collisionDirection)).y;
                 }
 
-                if ((input < 0f && collisionPointZ <= 0f) || (input > 0f && collisionPointZ >= 0f) || input == 0)
+                if ((input < 0f && localCollisionComponent <= 0f) || (input > 0f && localCollisionComponent >= 0f) || input == 0)
                 {
                     excavatorControl.boomInput = (IsOn() && enabled && !isBlocked) ? input : 0f;
                     return;
@@ -90,17 +90,17 @@ namespace VehicleDynamics
             if (IsAguilonModeResolve())
             {
                 AguilonActivatedInArm = false;
-                float collisionPointY;
+                float localCollisionComponent;
 
                 if (settings.usesLevelCylinder)
                 {
-                    collisionPointY = RoundToZero(excavatorControl.swingJoint.transform.InverseTransformDirection(collisionDirection)).z;
+                    localCollisionComponent = RoundToZero(excavatorControl.swingJoint.transform.InverseTransformDirection(collisionDirection)).z;
                 }
                 else
                 {
-                    collisionPointY = RoundToZero(excavatorControl.armJoint.transform.InverseTransformDirection(collisionDirection)).y;
+                    localCollisionComponent = RoundToZero(excavatorControl.armJoint.transform.InverseTransformDirection(collisionDirection)).y;
                 }
-                if ((input < 0f && collisionPointY <= 0f) || (input > 0f && collisionPointY >= 0f) || input == 0)
+                if ((input < 0f && localCollisionComponent <= 0f) || (input > 0f && localCollisionComponent >= 0f) || input == 0)
                 {
                     excavatorControl.armInput = (IsOn() && enabled && !isBlocked) ? input : 0f;
                     return;

@@ -38,7 +38,7 @@ namespace VehicleDynamics
 
         public void SetAccelerator(float value)
         {
-            VPvehicle.data.Set(Channel.Input, 1, Utils.Float2ODBII(value, 10000f));
+            VPvehicle.data.Set(Channel.Input, InputData.Throttle, Utils.Float2OBDII(value, 10000f));
         }
 
         public void SetBreakdownBehaviour(bool enable)

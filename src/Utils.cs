@@ -10,7 +10,7 @@ namespace VehicleDynamics
         }
 
         // A float as the data bus's int: the value times its scale.
-        public static int Float2ODBII(float value, float scale)
+        public static int Float2OBDII(float value, float scale)
         {
             return (int)System.Math.Round(value * scale);
         }
