@@ -10,7 +10,6 @@ namespace VehicleDynamics
         private IIgnitionController ignitionController;
         private IEngine engine;
         private bool _initialized;
-        private bool isPrelubricating;
         private float prelubricationTime;
 
         public void SetVehicle(Vehicle vehicle)
